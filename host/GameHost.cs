@@ -1,0 +1,151 @@
+// The start program: does the engine's part (scenes, frames, input, the screen as text) for the game on the engine stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Text;
+using UnityEngine;
+
+public static class GameHost
+{
+	// A fresh start: the engine, the game's static state and the scenes with their prefabs.
+	public static void Setup()
+	{
+		Engine.Reset();
+		foreach (Type type in typeof(CGame).Assembly.GetTypes()) {
+			if (type.Namespace == "UnityEngine" || type.IsGenericTypeDefinition) {
+				continue;
+			}
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (!field.IsLiteral && !field.IsInitOnly) {
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+			if (type.TypeInitializer != null) {
+				// The runtime runs a type initializer once; calling it again gives the statics their first values.
+				DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, type.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
+			}
+		}
+		Scenes.Register();
+	}
+
+	public static void Boot()
+	{
+		Setup();
+		Engine.LoadLevelNow(0);
+	}
+
+	// One command line; false when the host should stop.
+	public static bool Execute(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) {
+			return true;
+		}
+		string arg = words.Length > 1 ? words[1] : string.Empty;
+		switch (words[0]) {
+			case "wait":
+				Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+				break;
+			case "key":
+				Engine.Press(ParseKey(arg));
+				Engine.Step();
+				break;
+			case "hold":
+				Engine.Hold(ParseKey(arg));
+				Engine.Step();
+				break;
+			case "release":
+				Engine.Release(ParseKey(arg));
+				Engine.Step();
+				break;
+			case "tap":
+				GameObject target = GameObject.Find(arg);
+				UIButton button = target != null ? target.GetComponent<UIButton>() : null;
+				if (button == null) {
+					output.WriteLine("no button " + arg);
+				} else {
+					button.Tap();
+					Engine.Step();
+				}
+				break;
+			case "pause":
+				Engine.Pause(true);
+				Engine.Step();
+				break;
+			case "resume":
+				Engine.Pause(false);
+				Engine.Step();
+				break;
+			case "show":
+				output.Write(ScreenText());
+				break;
+			case "quit":
+				Engine.Quit();
+				return false;
+			default:
+				output.WriteLine("unknown command: " + words[0]);
+				break;
+		}
+		return true;
+	}
+
+	static KeyCode ParseKey(string name)
+	{
+		return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+	}
+
+	// The screen: every active label's text and button, in scene order.
+	public static string ScreenText()
+	{
+		StringBuilder text = new StringBuilder("--- screen ---\n");
+		foreach (GameObject go in Engine.SceneObjects) {
+			if (go.transform.parent == null && go.activeSelf) {
+				AppendScreen(go.transform, text);
+			}
+		}
+		text.Append("--------------\n");
+		return text.ToString();
+	}
+
+	static void AppendScreen(Transform tr, StringBuilder text)
+	{
+		UIButton button = tr.GetComponent<UIButton>();
+		SpriteText label = tr.GetComponent<SpriteText>();
+		if (button != null) {
+			string caption = button.spriteText != null ? button.spriteText.Text : null;
+			text.Append("[" + tr.name + "] " + caption + "\n");
+		} else if (label != null && !string.IsNullOrEmpty(label.Text) && !IsButtonLabel(tr)) {
+			text.Append(label.Text + "\n");
+		}
+		for (int i = 0; i < tr.childCount; i++) {
+			Transform child = tr.GetChild(i);
+			if (child.gameObject.activeSelf) {
+				AppendScreen(child, text);
+			}
+		}
+	}
+
+	static bool IsButtonLabel(Transform tr)
+	{
+		return tr.parent != null && tr.parent.GetComponent<UIButton>() != null;
+	}
+
+	public static int Main(string[] args)
+	{
+		Boot();
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			if (!Execute(line, Console.Out)) {
+				return 0;
+			}
+		}
+		Engine.Quit();
+		return 0;
+	}
+}

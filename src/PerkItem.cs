@@ -1,0 +1,7 @@
+public class PerkItem
+{
+	public enum eID
+	{
+		None = 0,
+	}
+}

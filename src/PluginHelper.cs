@@ -1,0 +1,12 @@
+using UnityEngine;
+using System.Collections;
+
+public class PluginHelper
+{
+	public static eFacebookShareType LastFacebookCoinType;
+
+	public static IEnumerator OnFacebookShareSuccessEnumerator(object result)
+	{
+		yield return null;
+	}
+}

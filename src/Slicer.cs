@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Slicer : MonoBehaviour
+{
+	public void SetHit()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StartGameModeGUI : GUIPopup
+{
+	public static int timesShownSinceSceneLoad = 0;
+}

@@ -1,0 +1,9 @@
+public class Tutorial
+{
+	public enum eIngameID
+	{
+		start,
+		steering,
+		jumper,
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class UserCashInfoGUI : MonoBehaviour
+{
+	public SpriteText lbl_cash;
+	public UIButton btn_shop;
+
+	public void Init()
+	{
+		Refresh();
+	}
+
+	public void HideIAPButton()
+	{
+		if (btn_shop != null) {
+			btn_shop.gameObject.SetActive(false);
+		}
+	}
+
+	public void Refresh()
+	{
+		lbl_cash.SetText(Util.FormatCash(CGame.Instance.player.Cash));
+	}
+}

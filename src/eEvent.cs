@@ -1,0 +1,7 @@
+public enum eEvent
+{
+	IAP_PURCHASE,
+	IAPPURCHASE_CRACK,
+	CarBought,
+	CarBoughtOnWeekly,
+}

@@ -1,0 +1,19 @@
+public enum eFacebookShareType
+{
+	highScore,
+	OldCarBought,
+	JeepBought,
+	BuggyBought,
+	HotrodBought,
+	HummerBought,
+	SlicerBought,
+	InterceptorBought,
+	NightscreamBought,
+	CityBought,
+	WastelandBought,
+	TundraBought,
+	levelUp,
+	bestCombo,
+	bestKill,
+	bestDistance,
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+	[Fact]
+	public void SplashDownloadsBundlesAndOpensTheMainMenu()
+	{
+		Game.Start();
+		Engine.Run(0.2f);
+		Assert.Contains("Downloading maps:", Game.Screen());
+
+		Engine.Run(3);
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal("http://cdn1.example/assets/Map_Pack_13.unity3d", PlayerPrefs.GetString("RZ_MAPS_URL", ""));
+		Assert.Contains("Vehicle_Agera", Engine.Log);
+		Assert.Contains("import RoadType_Winter_Normal", Engine.Log);
+		Assert.Equal("Import maps ...7", Engine.Log.Find(l => l.StartsWith("Import maps")));
+		Assert.NotNull(CGame.Instance.player);
+		Assert.Contains("[btn_play]", Game.Screen());
+	}
+
+	[Fact]
+	public void OfflineDownloadsFail()
+	{
+		Game.Start(online: false);
+		Engine.Run(3);
+		Assert.DoesNotContain("Download vehicles is done!", Engine.Log);
+		Assert.Equal("", PlayerPrefs.GetString("RZ_MAPS_URL", ""));
+	}
+
+	[Fact]
+	public void F11GoesFullScreenAndEscapeBack()
+	{
+		Game.ToGarage();
+		Game.Do("hold F11");
+		Assert.True(Screen.fullScreen);
+		Assert.Equal(1920, Screen.width);
+		Game.Do("release F11");
+		Game.Do("hold Escape");
+		Assert.False(Screen.fullScreen);
+		Assert.Equal(800, Screen.width);
+	}
+}
