@@ -26,6 +26,7 @@ public class BootTests
 		Game.Start(online: false);
 		Engine.Run(3);
 		Assert.DoesNotContain("Download vehicles is done!", Engine.Log);
+		Assert.Contains(Engine.Log, l => l.Contains("Vehicles9.unity3d: Could not resolve host"));
 		Assert.Equal("", PlayerPrefs.GetString("RZ_MAPS_URL", ""));
 	}
 

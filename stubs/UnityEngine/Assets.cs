@@ -81,6 +81,7 @@ namespace UnityEngine
 			if (done) return true;
 			if (Time.frameCount - startFrame < DownloadFrames) return false;
 			Fetch();
+			if (err != null) Debug.LogWarning("WWW " + address + ": " + err);
 			done = true;
 			return true;
 		}
