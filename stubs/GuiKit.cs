@@ -36,9 +36,10 @@ public class UIButton : MonoBehaviour
 	public bool controlIsEnabled = true;
 	public System.Action OnPressInput;
 
-	// Delegates are immutable, so a clone that copies this field shares nothing mutable.
-	[System.NonSerialized]
-	EZInputDelegate inputDelegate;
+	// Runtime-only state is kept outside the object's fields: the engine's Instantiate copies every field,
+	// and a clone must not call the original's handlers.
+	class Handlers { public EZInputDelegate input; }
+	static readonly ConditionalWeakTable<UIButton, Handlers> handlers = new ConditionalWeakTable<UIButton, Handlers>();
 
 	public string Text
 	{
@@ -58,20 +59,21 @@ public class UIButton : MonoBehaviour
 
 	public void AddInputDelegate(EZInputDelegate d)
 	{
-		inputDelegate += d;
+		handlers.GetOrCreateValue(this).input += d;
 	}
 
 	public void RemoveInputDelegate(EZInputDelegate d)
 	{
-		inputDelegate -= d;
+		handlers.GetOrCreateValue(this).input -= d;
 	}
 
 	// Driver: one RELEASE event to each input delegate, as a finished tap on the button.
 	public void Tap()
 	{
-		if (!IsReleaseEnabled || inputDelegate == null)
+		EZInputDelegate input = handlers.GetOrCreateValue(this).input;
+		if (!IsReleaseEnabled || input == null)
 			return;
-		foreach (EZInputDelegate d in inputDelegate.GetInvocationList())
+		foreach (EZInputDelegate d in input.GetInvocationList())
 		{
 			POINTER_INFO ptr = new POINTER_INFO();
 			ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
@@ -108,7 +110,7 @@ public class UIScrollList : MonoBehaviour
 	public Vector2 viewableArea;
 	public int scrolledToItem = -1;
 
-	// Kept outside the object's fields, so that Instantiate never shares one item list between clones.
+	// Kept outside the object's fields, like UIButton's handlers: a clone starts with an empty list.
 	static readonly ConditionalWeakTable<UIScrollList, List<UIListItemContainer>> itemLists = new ConditionalWeakTable<UIScrollList, List<UIListItemContainer>>();
 
 	List<UIListItemContainer> Items
