@@ -20,6 +20,11 @@ public class GUILayer : MonoBehaviour
 		T gui = Instantiate(prefab) as T;
 		gui.transform.parent = transform;
 		gui.transform.localPosition = new Vector3(0, 0, 0);
+		OnOpen(gui.GetComponent<GUIPopup>());
 		return gui;
+	}
+
+	protected virtual void OnOpen(GUIPopup popup)
+	{
 	}
 }

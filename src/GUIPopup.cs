@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Base of the screens and popups: ok buttons chosen with the controller, and a back action.
+/// The controller drives the top popup, or the menu screen when no popup is open.
 /// </summary>
 public class GUIPopup : MonoBehaviour
 {
@@ -12,6 +13,30 @@ public class GUIPopup : MonoBehaviour
 	protected Action _backAction;
 
 	public GameObject blackBehind;
+
+	protected virtual void Awake()
+	{
+		UController.OnButtonPressed -= OnControllerButton;
+		UController.OnButtonPressed += OnControllerButton;
+	}
+
+	protected virtual void OnDestroy()
+	{
+		if (PopupLayer.popups.Remove(this)) {
+			PopupLayer.ACTIVE_Z += PopupLayer.Z_STEP;
+		}
+	}
+
+	// A tap (RELEASE) and the controller's OK both run the action.
+	public static void InitButton(UIButton btn, Action action)
+	{
+		btn.OnPressInput = action;
+		btn.AddInputDelegate((ref POINTER_INFO ptr) => {
+			if (ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE && (ptr.targetObj as UIButton).IsReleaseEnabled) {
+				action();
+			}
+		});
+	}
 
 	protected void InitOkButtons(List<UIButton> buttons, int selectedIndex)
 	{
@@ -33,5 +58,41 @@ public class GUIPopup : MonoBehaviour
 
 	protected virtual void ReInitByController()
 	{
+	}
+
+	private static void OnControllerButton(UController.eControlButton button)
+	{
+		List<GUIPopup> popups = PopupLayer.popups;
+		GUIPopup top = popups.Count > 0 ? popups[popups.Count - 1] : (CGame.menuLayer != null ? CGame.menuLayer.screen : null);
+		if (top != null) {
+			top.OnButton(button);
+		}
+	}
+
+	private void OnButton(UController.eControlButton button)
+	{
+		switch (button) {
+			case UController.eControlButton.LEFT:
+			case UController.eControlButton.UP:
+			case UController.eControlButton.RIGHT:
+			case UController.eControlButton.DOWN: {
+				int step = (button == UController.eControlButton.LEFT || button == UController.eControlButton.UP) ? -1 : 1;
+				_selectedOkButton = Mathf.Clamp(_selectedOkButton + step, 0, _okButtons.Count - 1);
+				ReInitByController();
+				break;
+			}
+			case UController.eControlButton.OK: {
+				if (_selectedOkButton >= 0 && _selectedOkButton < _okButtons.Count && _okButtons[_selectedOkButton].OnPressInput != null) {
+					_okButtons[_selectedOkButton].OnPressInput();
+				}
+				break;
+			}
+			case UController.eControlButton.BACK: {
+				if (_backAction != null) {
+					_backAction();
+				}
+				break;
+			}
+		}
 	}
 }

@@ -8,8 +8,22 @@ public class MainMenuGUI : GUIPopup
 
 	public void Init()
 	{
+		InitLabels();
+		InitButton(btn_play, OnPlay);
+		InitOkButtons(new List<UIButton> { btn_play }, 0);
+	}
+
+	public void InitLabels()
+	{
 		lbl_title.SetText(Localization.Localize("MAINMENU_title").ToUpper());
 		btn_play.spriteText.SetText(Localization.Localize("BUTTON_play"));
-		InitOkButtons(new List<UIButton> { btn_play }, 0);
+	}
+
+	private void OnPlay()
+	{
+		SoundManager.Instance.PlayMenuButtonSound();
+		CGame.lastGarageMenu = 1;
+		CGame.menuLayer.ShowGarageGUI();
+		CGame.Instance.CheckDailyBonus();
 	}
 }

@@ -6,11 +6,14 @@ public class MenuLayer : GUILayer
 	public static Camera mainCamera;
 
 	public GameObject hud;
+	public GameObject fade;
 
 	public MainMenuGUI p_mainMenuGUI;
+	public GarageGUI p_garageGUI;
 	public StartGameModeGUI p_startGameModeGUI;
 
-	private GUIPopup screen;
+	[System.NonSerialized]
+	public GUIPopup screen;
 
 	protected override void Awake()
 	{
@@ -18,6 +21,9 @@ public class MenuLayer : GUILayer
 		mainCamera = layerCamera;
 		if (hud != null) {
 			hud.SetActive(false);
+		}
+		if (fade != null) {
+			fade.SetActive(false);
 		}
 	}
 
@@ -39,6 +45,10 @@ public class MenuLayer : GUILayer
 
 	public void ShowGarageGUI()
 	{
+		CloseScreen();
+		GarageGUI gui = Open(p_garageGUI);
+		gui.Init();
+		screen = gui;
 	}
 
 	public void ShowStartGameModeGUI()
@@ -52,10 +62,18 @@ public class MenuLayer : GUILayer
 
 	public void RefreshGarageGUI()
 	{
+		GarageGUI garage = screen as GarageGUI;
+		if (garage != null) {
+			garage.Refresh();
+		}
 	}
 
 	public void RefreshGarageGUI_EnergiePanel()
 	{
+		GarageGUI garage = screen as GarageGUI;
+		if (garage != null) {
+			garage.RefreshEnergiePanel();
+		}
 	}
 
 	public void RefreshUserCashInfoGUI()
@@ -68,6 +86,11 @@ public class MenuLayer : GUILayer
 
 	public void RefreshLocalization()
 	{
+		MainMenuGUI mainMenu = screen as MainMenuGUI;
+		if (mainMenu != null) {
+			mainMenu.InitLabels();
+		}
+		RefreshGarageGUI();
 	}
 
 	public void RefreshResults1GUILevel()
@@ -94,9 +117,15 @@ public class MenuLayer : GUILayer
 	{
 	}
 
+	// The fade covers the screen for a moment in real time (the game may be paused), then stays only when fading out.
 	public IEnumerator ShowFadeGUI(bool fadeIn)
 	{
-		yield return null;
+		fade.SetActive(true);
+		float end = Time.realtimeSinceStartup + 0.3f;
+		while (Time.realtimeSinceStartup < end) {
+			yield return null;
+		}
+		fade.SetActive(!fadeIn);
 	}
 
 	public void SetHUDEnabled(bool enabled)

@@ -7,6 +7,8 @@ public class UserCashInfoGUI : MonoBehaviour
 
 	public void Init()
 	{
+		btn_shop.spriteText.SetText(Localization.Localize("BUTTON_shop"));
+		GUIPopup.InitButton(btn_shop, OnShop);
 		Refresh();
 	}
 
@@ -20,5 +22,11 @@ public class UserCashInfoGUI : MonoBehaviour
 	public void Refresh()
 	{
 		lbl_cash.SetText(Util.FormatCash(CGame.Instance.player.Cash));
+	}
+
+	private void OnShop()
+	{
+		SoundManager.Instance.PlayMenuButtonSound();
+		CGame.popupLayer.ShowIAPScreenGUI();
 	}
 }
