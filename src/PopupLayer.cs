@@ -167,18 +167,17 @@ public class PopupLayer : GUILayer
 	{
 	}
 
-	// Either answer counts as checked; only an adult gets the blood.
+	// Either answer counts as checked.
 	public IEnumerator ShowCheck18GUI()
 	{
-		PopupGUI gui = ShowPopupGUI(Localization.Localize("CHECK18_title").ToUpper(), Localization.Localize("CHECK18_text"), "yes", delegate { Answer18(true); }, delegate { Answer18(false); });
+		PopupGUI gui = ShowPopupGUI(Localization.Localize("CHECK18_title").ToUpper(), Localization.Localize("CHECK18_text"), "yes", Answer18, Answer18);
 		while (gui != null) {
 			yield return null;
 		}
 	}
 
-	private static void Answer18(bool adult)
+	private static void Answer18()
 	{
-		CGame.Instance.player.IsBloodEnabled = adult;
 		CGame.Instance.player.Is18Checked = true;
 	}
 

@@ -173,7 +173,6 @@ public class GuiTests
 		Game.Do("key RightArrow");
 		Game.Do("key Return");
 		Assert.True(player.Is18Checked);
-		Assert.False(player.IsBloodEnabled);
 		CGame.Instance.ShowCheck18GUI();
 		Assert.DoesNotContain("Are you 18", Game.Screen());
 	}
