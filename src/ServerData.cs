@@ -70,7 +70,7 @@ public class ServerData : MonoBehaviour
 		}
 		
 		// Parse and create goal info
-		string data = RC4.Decrypt(string.Empty, encrypted);
+		string data = RC4.Decrypt("cH1pM1ssDTa", encrypted);
 		if(data == string.Empty)
 		{
 			return;
