@@ -220,6 +220,7 @@ public class PlayerTests
 
 		P.MergeData(data);
 		Assert.Equal(-1, PlayerPrefs.GetInt("CloudEnabled", -1));
+		Assert.Equal(1, P.Level);
 		PlayerPrefs.SetInt("CloudEnabled", 0);
 		P.MergeData(data);
 		Assert.Equal(1, P.Level);
