@@ -42,7 +42,6 @@ public class PopupLayer : GUILayer
 	private static void AddCash(int cash)
 	{
 		CGame.Instance.player.Cash += cash;
-		CGame.Instance.player.SaveData();
 	}
 
 	public void ShowCoinRewardGUI(string title, int reward)
