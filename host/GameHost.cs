@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class GameHost
@@ -110,7 +111,8 @@ public static class GameHost
 			}
 		}
 		text.Append("--------------\n");
-		return text.ToString();
+		// The kit draws a [#RRGGBB] prefix as the text's colour.
+		return Regex.Replace(text.ToString(), @"\[#[0-9A-Fa-f]{6}\]", string.Empty);
 	}
 
 	static void AppendScreen(Transform tr, StringBuilder text)

@@ -37,7 +37,7 @@ public class ShopTests
 		Assert.Contains("[btn_get_more] Free", screen);
 		Assert.Contains("Double coins", screen);
 		Assert.Contains("+5,000 Coins", screen);
-		Assert.Contains("[btn_buy] [#FFD800]200 Kreds", screen);
+		Assert.Contains("[btn_buy] 200 Kreds", screen);
 		foreach (string badge in new[] { "+5%", "+15%", "+35%", "+85%" }) {
 			Assert.Contains("\n" + badge + "\n", screen);
 		}
