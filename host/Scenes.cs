@@ -69,6 +69,7 @@ public static partial class Scenes
 		soundObject.SetActive(false);
 		SoundManager sound = soundObject.AddComponent<SoundManager>();
 		sound.MenuMusic = Resources.Load("menu_music", typeof(AudioClip)) as AudioClip;
+		sound.IngameMusic.Add(Resources.Load("ingame_music", typeof(AudioClip)) as AudioClip);
 		for (int i = 0; i < (int)SoundManager.eSounds.Count; i++) {
 			sound.sounds.Add(Resources.Load(((SoundManager.eSounds)i).ToString(), typeof(AudioClip)) as AudioClip);
 		}

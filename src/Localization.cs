@@ -41,6 +41,16 @@ public class Localization : MonoBehaviour
 		{"CREDITS_version", "Version {0}"},
 		{"MAINMENU_title", "Main menu"},
 		{"GARAGE_title", "Garage"},
+		{"HUD_kills", "Kills {0}"},
+		{"HUD_distance", "{0} m"},
+		{"HUD_fuel", "Fuel {0}"},
+		{"MISSION_completed", "Mission completed: {0}"},
+		{"MISSION_GlanceOffZombies", "Shake off {0} jumpers"},
+		{"MISSION_KillZombie_AnyType", "Kill {0} zombies"},
+		{"MISSION_KillZombieWithGun_AnyType", "Shoot {0} zombies"},
+		{"MISSION_KillZombieWithGun_Specific", "Shoot {0} zombies with the machine gun"},
+		{"MISSION_HitZombie", "Run over {0} zombies"},
+		{"MISSION_HitZombiesAfterDie", "Hit {0} zombies after your car died"},
 	};
 
 	public void Awaken()

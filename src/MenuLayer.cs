@@ -43,6 +43,10 @@ public class MenuLayer : GUILayer
 
 	public void ShowStartGameModeGUI()
 	{
+		CloseScreen();
+		StartGameModeGUI gui = Open(p_startGameModeGUI);
+		gui.Init();
+		screen = gui;
 	}
 
 	public UserCashInfoGUI GetUserCashInfoGUI()
@@ -92,6 +96,10 @@ public class MenuLayer : GUILayer
 
 	public void RefreshStartGameModeGUIOkButtons()
 	{
+		StartGameModeGUI gui = screen as StartGameModeGUI;
+		if (gui != null) {
+			gui.InitOkButtons();
+		}
 	}
 
 	public IEnumerator ShowFadeGUI(bool fadeIn)

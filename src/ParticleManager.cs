@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class ParticleManager : MonoBehaviour
 {
@@ -15,6 +16,10 @@ public class ParticleManager : MonoBehaviour
 
 	public static ParticleManager Instance;
 
+	// One prefab per eParticleType, in its order.
+	public List<ParticleSystem> p_particles = new List<ParticleSystem>();
+	public float lifeTime = 2;
+
 	void Awake()
 	{
 		Instance = this;
@@ -27,5 +32,8 @@ public class ParticleManager : MonoBehaviour
 
 	public void MakeParticle(eParticleType type, Vector3 pos, Quaternion rot, int count, float speed)
 	{
+		ParticleSystem ps = Instantiate(p_particles[(int)type], pos, rot) as ParticleSystem;
+		ps.Emit(count);
+		Destroy(ps.gameObject, lifeTime);
 	}
 }

@@ -9,4 +9,6 @@ public class Road : MonoBehaviour
 	}
 
 	public eType type;
+	public float length = 50;
+	public int patternId = 0;
 }

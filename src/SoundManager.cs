@@ -99,7 +99,7 @@ public class SoundManager : MonoBehaviour {
 		}else{
 			// menu->ingame
 			StopMenuMusic();
-			playEndGameMusic();
+			PlayIngameMusic();
 		}
 	}
 

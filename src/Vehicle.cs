@@ -56,54 +56,156 @@ public class Vehicle : MonoBehaviour
 	public Weapon Weapon;
 	public float Life = 100;
 	public float Fuel = 100;
+	public float fuelPerSecond = 1;
+	public float steerSpeed = 8;
+	public float roadHalfWidth = 5;
+
+	private float nitro = 0;
+	private float beastTime = 0;
 
 	public bool GetAlive { get { return Life > 0.1f && Fuel > 0.1f; } }
 	public bool GetActive { get { return gameObject.activeInHierarchy; } }
 	public Vector3 Position { get { return transform.position; } }
 	public Quaternion Rotation { get { return transform.rotation; } }
 
+	void Awake()
+	{
+		vParams = vehicleParams[ID];
+		vPhysics = new VehiclePhysics(this);
+	}
+
+	public void AttachWeapon(Weapon prefab)
+	{
+		if(prefab == null) return;
+		Weapon = Instantiate(prefab) as Weapon;
+		Weapon.transform.parent = transform;
+		Weapon.transform.localPosition = Vector3.up;
+	}
+
+	void FixedUpdate()
+	{
+		GameMode gm = Gamelogic.GameMode();
+		bool driving = gm != null && gm.State == GameMode.eState.inprogress && GetAlive;
+		vPhysics.Step(driving ? UController.Instance.GetControl() : 0, driving);
+		if(driving)
+		{
+			Fuel = Mathf.Max(Fuel - fuelPerSecond * Time.deltaTime, 0);
+		}
+		if(beastTime > 0)
+		{
+			beastTime -= Time.deltaTime;
+			if(beastTime <= 0) SetBeastMode(false);
+		}
+	}
+
+	public void Damage(float amount)
+	{
+		Life = Mathf.Max(Life - amount, 0);
+		CameraLogic.Instance.ShakeImpulse(0.05f);
+		SoundManager.Instance.playCarHitSounds();
+	}
+
 	public void OnZombieJumpedOn(int side)
 	{
+		vPhysics.zombiesOnCar[side]++;
+		SoundManager.Instance.PlaySound(SoundManager.eSounds.Ingame_Jumper_Land, false);
 	}
 
 	public void OnZombieJumpedOff(int side)
 	{
+		vPhysics.zombiesOnCar[side] = Mathf.Max(vPhysics.zombiesOnCar[side] - 1, 0);
 	}
 
 	public void addNitroAfterShootTarget()
 	{
+		if(beastTime > 0) return;
+		nitro += 10;
+		if(nitro >= 100) SetBeastMode(true);
+	}
+
+	void SetBeastMode(bool on)
+	{
+		nitro = 0;
+		beastTime = on ? 5 : 0;
+		CameraLogic.Instance.SetBeastMode(on);
+		SoundManager.Instance.PlaySound(on ? SoundManager.eSounds.Ingame_Beast_Mode_On : SoundManager.eSounds.Ingame_Beast_Mode_Off, false);
+		if(on) SoundManager.Instance.playBeastLoop();
+		else SoundManager.Instance.stopBeastLoop();
 	}
 }
 
 public class VehiclePhysics
 {
-	public VehicleSound vSound = new VehicleSound();
+	public VehicleSound vSound;
 	public float currentSpeed;
+	public int[] zombiesOnCar = new int[2];
+
+	private Vehicle vehicle;
+	private float verticalSpeed;
+
+	public VehiclePhysics(Vehicle v)
+	{
+		vehicle = v;
+		vSound = new VehicleSound(this);
+	}
+
+	public float MaxSpeed { get { return vehicle.vParams.maxSpeed; } }
+
+	// Speeds up to maxSpeed while driving, slows down to a stop otherwise; steer moves sideways on the road.
+	public void Step(float steer, bool driving)
+	{
+		float dt = Time.deltaTime;
+		currentSpeed = driving ? Mathf.Min(currentSpeed + MaxSpeed * 0.25f * dt, MaxSpeed) : Mathf.Max(currentSpeed - MaxSpeed * dt, 0);
+		Transform tr = vehicle.transform;
+		Vector3 p = tr.position;
+		if(p.y > 0 || verticalSpeed > 0)
+		{
+			verticalSpeed -= 30 * dt;
+		}
+		if(p.y < 0)
+		{
+			p.y = 0;
+			verticalSpeed = 0;
+		}
+		p.x = Mathf.Clamp(p.x, -vehicle.roadHalfWidth, vehicle.roadHalfWidth);
+		tr.position = p;
+		tr.rotation = Quaternion.Euler(0, steer * 10, 0);
+		vehicle.rigidbody.velocity = new Vector3(steer * vehicle.steerSpeed, verticalSpeed, currentSpeed);
+	}
 
 	public void Jump(float force)
 	{
+		verticalSpeed = force;
 	}
 
+	// 0 or 1 picks a free slot on that side; 2 means no room.
 	public int GetZombiesOnCar(int side)
 	{
-		return 0;
+		return zombiesOnCar[side];
 	}
 
 	public Vector3 GetZombieJumpPosition_Left(int slot)
 	{
-		return Vector3.zero;
+		return new Vector3(-1.2f, 0.5f, slot == 0 ? 0.8f : -0.8f);
 	}
 
 	public Vector3 GetZombieJumpPosition_Right(int slot)
 	{
-		return Vector3.zero;
+		return new Vector3(1.2f, 0.5f, slot == 0 ? 0.8f : -0.8f);
 	}
 }
 
 public class VehicleSound
 {
+	private VehiclePhysics physics;
+
+	public VehicleSound(VehiclePhysics p)
+	{
+		physics = p;
+	}
+
 	public float GetRPM()
 	{
-		return 0;
+		return physics.currentSpeed / physics.MaxSpeed;
 	}
 }

@@ -41,4 +41,41 @@ public class Weapon : MonoBehaviour
 	};
 
 	public eWeaponID ID;
+	public int damage = 2;
+	public float fireInterval = 0.25f;
+	public float range = 40;
+	public SoundManager.eSounds shootSound = SoundManager.eSounds.Ingame_MachineGun_Shoot;
+
+	private float reload = 0;
+
+	// Fires at the nearest live zombie ahead in range; the flamethrower sets it on fire.
+	void Update()
+	{
+		GameMode gm = Gamelogic.GameMode();
+		reload -= Time.deltaTime;
+		if(gm == null || gm.State != GameMode.eState.inprogress || !gm.vehicle.GetAlive || reload > 0)
+			return;
+
+		Vector3 muzzle = transform.position;
+		RoadObject target = null;
+		foreach(RoadObject ro in FindObjectsOfType<RoadObject>())
+		{
+			float dz = ro.transform.position.z - muzzle.z;
+			if(ro.IsAlive && dz > 0 && dz < range && (target == null || dz < target.transform.position.z - muzzle.z))
+				target = ro;
+		}
+		if(target == null)
+			return;
+
+		reload = fireInterval;
+		SoundManager.Instance.PlayWeaponSound(shootSound, transform);
+		if(ID == eWeaponID.FlameThrower)
+		{
+			target.zombie.Burn();
+			return;
+		}
+		target.zombie.OnShot(damage, muzzle);
+		if(target.zombie.Health() == 0)
+			Debug.Log("Zombie killed by weapon " + ID + ": " + target.type);
+	}
 }
