@@ -42,13 +42,12 @@ public class RoadObject : MonoBehaviour
 	void Update()
 	{
 		if(zombie == null || dying) return;
-		zombie.Update();
-		Vehicle v = Gamelogic.GameMode().vehicle;
-		if(!spotted && transform.position.z - v.Position.z < spotDistance)
+		if(!spotted && transform.position.z - Gamelogic.GameMode().vehicle.Position.z < spotDistance)
 		{
 			spotted = true;
 			zombie.OnSpotted();
 		}
+		zombie.Update();
 	}
 
 	void LateUpdate()
