@@ -53,6 +53,10 @@ public class MenuLayer : GUILayer
 
 	public void ShowStartGameModeGUI()
 	{
+		CloseScreen();
+		StartGameModeGUI gui = Open(p_startGameModeGUI);
+		gui.Init();
+		screen = gui;
 	}
 
 	public UserCashInfoGUI GetUserCashInfoGUI()
@@ -115,6 +119,10 @@ public class MenuLayer : GUILayer
 
 	public void RefreshStartGameModeGUIOkButtons()
 	{
+		StartGameModeGUI gui = screen as StartGameModeGUI;
+		if (gui != null) {
+			gui.InitOkButtons();
+		}
 	}
 
 	// The fade covers the screen for a moment in real time (the game may be paused), then stays only when fading out.

@@ -24,8 +24,11 @@ public class GuiTests
 
 	static GameMode StartRun()
 	{
-		new GameObject("Gamelogic").AddComponent<Gamelogic>().InitGameMode();
-		Gamelogic.GameMode().ChangeState(GameMode.eState.inprogress);
+		CGame.Instance.ChangeScene(Map.eMapId.city);
+		Engine.Run(0.2f);
+		Game.Do("tap btn_start");
+		Engine.Run(1);
+		RunTests.CloseTutorials();
 		return Gamelogic.GameMode();
 	}
 
