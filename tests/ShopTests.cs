@@ -12,7 +12,8 @@ public class ShopTests
 		if (!online) {
 			Engine.Reachability = NetworkReachability.NotReachable;
 		}
-		CGame.popupLayer.ShowIAPScreenGUI();
+		Game.Do("tap btn_play");
+		Game.Do("tap btn_shop");
 		return UnityEngine.Object.FindObjectOfType<IAPScreenGUI>();
 	}
 
