@@ -68,11 +68,14 @@ public static class GameHost
 			case "tap":
 				GameObject target = GameObject.Find(arg);
 				UIButton button = target != null ? target.GetComponent<UIButton>() : null;
-				if (button == null) {
-					output.WriteLine("no button " + arg);
-				} else {
+				if (button != null) {
 					button.Tap();
 					Engine.Step();
+				} else if (Array.IndexOf(Engine.GuiButtons, arg) >= 0) {
+					Engine.PressGuiButton(arg);
+					Engine.Step();
+				} else {
+					output.WriteLine("no button " + arg);
 				}
 				break;
 			case "pause":
@@ -109,6 +112,9 @@ public static class GameHost
 			if (go.transform.parent == null && go.activeSelf) {
 				AppendScreen(go.transform, text);
 			}
+		}
+		foreach (string caption in Engine.GuiButtons) {
+			text.Append("[" + caption + "] (OnGUI)\n");
 		}
 		text.Append("--------------\n");
 		// The kit draws a [#RRGGBB] prefix as the text's colour.

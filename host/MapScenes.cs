@@ -117,7 +117,9 @@ public static partial class Scenes
 				Zombie(road, c.extra[i], i == 0 ? 1 : -3, 20 + i * 5);
 			}
 			Decor<CoinRotateAnim>(road, "coin", 0, 25);
-			Box(Part<RoadObject>(road, "barrier", new Vector3(-4.5f, 0, 42)).gameObject, Vector3.up, Vector3.one, false);
+			// The barrier's kinematic rigidbody gives it contacts with a hanging jumper's block trigger.
+			GameObject barrier = Box(Part<RoadObject>(road, "barrier", new Vector3(-4.5f, 0, 42)).gameObject, Vector3.up, Vector3.one, false).gameObject;
+			barrier.AddComponent<Rigidbody>().isKinematic = true;
 			Part<ObjectRandomizer>(road, "wreck", new Vector3(6, 0, 10)).gameObject.AddComponent<MeshRenderer>();
 			if (c.road.Contains("Urban")) {
 				Decor<FlashLight>(road, "signal", -6, 5);
@@ -132,7 +134,9 @@ public static partial class Scenes
 			Transform road = (Resources.Load(name, typeof(GameObject)) as GameObject).transform;
 			CinematicArea area = Part<CinematicArea>(road, "cinematicArea", new Vector3(0, 0, 10));
 			Box(area.gameObject, Vector3.up, new Vector3(10, 2, 1), true);
-			area.cameraShots = new[] { Part<Transform>(area.transform, "shot", new Vector3(5, 3, 5)).gameObject };
+			GameObject shot = (GameObject)Prefabs.Child(area.transform, "shot", typeof(GameObject));
+			shot.transform.localPosition = new Vector3(5, 3, 5);
+			area.cameraShots = new[] { shot };
 			area.followCar = new[] { true };
 			area.chance = 0.5f;
 			ZombieArms arms = Part<ZombieArms>(road, "zombieArms", new Vector3(-5.5f, 0, 15));

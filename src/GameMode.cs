@@ -39,6 +39,7 @@ public class GameMode
 		roadGenerator.Update(vehicle.Position.z);
 		if(State != eState.inprogress) return;
 		distance = Mathf.Max(distance, vehicle.Position.z);
+		SoundManager.Instance.UpdateZombieSound();
 		if(!vehicle.GetAlive) EndRun();
 	}
 
@@ -73,8 +74,22 @@ public class GameMode
 		if(meters > player.DistanceRecord) player.DistanceRecord = meters;
 		if(kills > player.ZombiesKilledInOneRunMax) player.ZombiesKilledInOneRunMax = kills;
 		if(score > player.HiScore) player.HiScore = score;
+		SubmitStats(player, meters);
 		SoundManager.Instance.stopSounds();
+		SoundManager.Instance.stopBeastLoop();
+		SoundManager.Instance.StopCarSkidding();
 		SoundManager.Instance.playEndGameMusic();
 		Gamelogic.Instance.BackToGarage();
+	}
+
+	// The run's score, distance and kills under its map's stats, and the player's totals.
+	void SubmitStats(Player player, int meters)
+	{
+		eLeaderboard first = player.MapId == Map.eMapId.desert ? eLeaderboard.Desert_Score : player.MapId == Map.eMapId.city ? eLeaderboard.City_Score : eLeaderboard.Winter_Score;
+		PluginManager.social.SubmitScore(first, score);
+		PluginManager.social.SubmitScore(first + 1, meters);
+		PluginManager.social.SubmitScore(first + 2, kills);
+		PluginManager.social.SubmitScore(eLeaderboard.Total_ZombiesKilled, player.ZombiesKilled);
+		PluginManager.social.SubmitScore(eLeaderboard.Total_KM, player.DrivenDistance / 1000);
 	}
 }

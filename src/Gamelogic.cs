@@ -11,9 +11,30 @@ public class Gamelogic : MonoBehaviour
 
 	private SpriteText lbl_kills, lbl_distance, lbl_fuel;
 
+	private bool pausePressed;
+
 	void Awake()
 	{
 		Instance = this;
+		UController.OnButtonPressed += OnControllerButton;
+	}
+
+	void OnDestroy()
+	{
+		UController.OnButtonPressed -= OnControllerButton;
+	}
+
+	// PAUSE pauses a run in progress as losing focus does; the popup opens after this frame's BACK has gone by.
+	void OnControllerButton(UController.eControlButton button)
+	{
+		if(button == UController.eControlButton.PAUSE && gameMode != null && gameMode.State == global::GameMode.eState.inprogress) pausePressed = true;
+	}
+
+	void LateUpdate()
+	{
+		if(!pausePressed) return;
+		pausePressed = false;
+		CGame.Instance.SendMessage("OnApplicationPause", true);
 	}
 
 	// The player's car with the selected weapon at the start line, the road ahead and the HUD labels.

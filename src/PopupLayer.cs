@@ -30,6 +30,7 @@ public class PopupLayer : GUILayer
 		popups.Add(popup);
 		ACTIVE_Z -= Z_STEP;
 		popup.transform.localPosition = new Vector3(0, 0, ACTIVE_Z);
+		SoundManager.Instance.playShowMetalPopupSound();
 	}
 
 	private PopupGUI ShowPopupGUI(string title, string text, string okButton, Action ok, Action no = null)
@@ -75,6 +76,8 @@ public class PopupLayer : GUILayer
 		pauseGUI = ShowPopupGUI(Localization.Localize("PAUSE_title").ToUpper(), PauseText(), "resume", OnResume);
 		Time.timeScale = 0;
 		CGame.menuLayer.SetHUDEnabled(false);
+		SoundManager.Instance.PauseIngameMusic(true);
+		SoundManager.Instance.MuteCarSkidding(true);
 	}
 
 	private string PauseText()
@@ -87,6 +90,8 @@ public class PopupLayer : GUILayer
 		Gamelogic.GameMode().ChangeState(GameMode.eState.inprogress);
 		Time.timeScale = 1;
 		CGame.menuLayer.SetHUDEnabled(true);
+		SoundManager.Instance.PauseIngameMusic(false);
+		SoundManager.Instance.MuteCarSkidding(false);
 	}
 
 	public void ReInitPauseGUI()

@@ -37,9 +37,12 @@ public class RoadGenerator
 			float z = seg.transform.position.z;
 			if(z + seg.length < carZ - keepBehind)
 			{
-				// A zombie still on the car outlives its segment.
+				// A zombie still on the car outlives its segment; the segment's other active road objects are done.
 				foreach(RoadObject ro in seg.GetComponentsInChildren<RoadObject>())
+				{
 					if(ro.IsAlive && ro.type == RoadObject.eType.zombie_jumper && ro.transform.position.z > carZ - 5) ro.transform.parent = null;
+					else ro.Deactivate();
+				}
 				segments.Remove(seg);
 				Object.Destroy(seg.gameObject);
 			}

@@ -41,7 +41,7 @@ public class RoadObject : MonoBehaviour
 
 	void Update()
 	{
-		if(zombie == null || dying) return;
+		if(zombie == null || dying || Gamelogic.GameMode().State == GameMode.eState.none) return;
 		if(!spotted && transform.position.z - Gamelogic.GameMode().vehicle.Position.z < spotDistance)
 		{
 			spotted = true;

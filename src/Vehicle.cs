@@ -62,6 +62,7 @@ public class Vehicle : MonoBehaviour
 
 	private float nitro = 0;
 	private float beastTime = 0;
+	private bool steering;
 
 	public bool GetAlive { get { return Life > 0.1f && Fuel > 0.1f; } }
 	public bool GetActive { get { return gameObject.activeInHierarchy; } }
@@ -86,7 +87,14 @@ public class Vehicle : MonoBehaviour
 	{
 		GameMode gm = Gamelogic.GameMode();
 		bool driving = gm != null && gm.State == GameMode.eState.inprogress && GetAlive;
-		vPhysics.Step(driving ? UController.Instance.GetControl() : 0, driving);
+		float steer = driving ? UController.Instance.GetControl() : 0;
+		if((steer != 0) != steering)
+		{
+			steering = steer != 0;
+			if(steering) SoundManager.Instance.PlayCarSkidding();
+			else SoundManager.Instance.StopCarSkidding();
+		}
+		vPhysics.Step(steer, driving);
 		if(driving)
 		{
 			Fuel = Mathf.Max(Fuel - fuelPerSecond * Time.deltaTime, 0);

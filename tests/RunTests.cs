@@ -104,13 +104,19 @@ public class RunTests
 	{
 		ToMap();
 		StartRun();
-		Engine.Run(5);
+		bool groaned = false;
+		for (int i = 0; i < 250; i++, Engine.Step()) groaned |= Sound.transform.Find("zombieSfx") != null;
+		Assert.True(groaned);
+		Assert.Equal(new Vector3(Car.Position.x, 0.08f, Car.Position.z), Car.transform.Find("shadow").position);
 		Assert.Equal(Car.vParams.maxSpeed, Car.vPhysics.currentSpeed);
 		Assert.True(Car.Fuel < 95);
 		Assert.InRange(Cam.transform.position.z - Car.Position.z, Car.vParams.cameraOffset.z - 2, Car.vParams.cameraOffset.z + 0.5f);
 		Engine.Hold(KeyCode.LeftArrow);
 		Engine.Run(0.3f);
+		Assert.True(Playing("carSkiddingLoop"));
 		Engine.Release(KeyCode.LeftArrow);
+		Engine.Step();
+		Assert.False(Playing("carSkiddingLoop"));
 		Assert.True(Car.Position.x < -1);
 		Engine.Hold(KeyCode.D);
 		Engine.Run(0.6f);
@@ -124,19 +130,13 @@ public class RunTests
 	{
 		ToMap();
 		StartRun();
-		GameObject shot = new GameObject("shot");
-		GameObject go = new GameObject("area");
-		go.transform.position = Car.Position + Vector3.forward * 10;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = new Vector3(20, 10, 1);
-		CinematicArea area = go.AddComponent<CinematicArea>();
-		area.cameraShots = new[] { shot };
-		area.followCar = new[] { false };
+		CinematicArea prefab = CGame.Instance.getRoadFromBundle("RoadType_Desert_Normal").GetComponentInChildren<CinematicArea>();
+		CinematicArea area = Object.Instantiate(prefab, Car.Position + Vector3.forward * 10, Quaternion.identity) as CinematicArea;
+		area.chance = 1;
 		for (int i = 0; i < 150 && Time.timeScale == 1; i++) Engine.Step();
 		Assert.Equal(0.2f, Time.timeScale);
 		Assert.Equal(30, Cam.fieldOfView);
-		Assert.Equal(shot.transform.position, Cam.transform.position);
+		Assert.Equal(area.transform.position + new Vector3(5, 3, 5), Cam.transform.position);
 		Engine.Run(1);
 		Assert.Equal(1, Time.timeScale);
 	}
@@ -160,11 +160,36 @@ public class RunTests
 	}
 
 	[Fact]
+	public void Zombies_WaitForTheStart()
+	{
+		ToMap(Map.eMapId.desert);
+		Engine.Run(5);
+		Assert.Equal(0, Mode.kills);
+		Assert.Equal(100, Car.Life);
+	}
+
+	// Unity sends trigger messages only where one side has a rigidbody: a striker passing a jumper's block trigger is no contact.
+	[Fact]
+	public void Triggers_ZombiesDoNotSetEachOtherOff()
+	{
+		ToMap();
+		ClearZombies();
+		StartRun();
+		Vector3 p = Car.Position + new Vector3(-4, 0, 60);
+		RoadObject jumper = Spawn(RoadObject.eType.zombie_jumper, p);
+		Spawn(RoadObject.eType.zombie_striker, p + new Vector3(-0.5f, 0, 0.9f));
+		Engine.Run(0.1f);
+		Assert.True(jumper.IsAlive);
+		Assert.Equal(0, Mode.kills);
+	}
+
+	[Fact]
 	public void Zombies_NormalOnesIdleWalkOrRunWhenSpotted()
 	{
 		ToMap();
 		ClearZombies();
 		var anims = Enumerable.Range(0, 12).Select(i => Spawn(RoadObject.eType.zombie_normal, new Vector3(i, 0, 30))).ToList();
+		Mode.ChangeState(GameMode.eState.inprogress);
 		Engine.Step();
 		var playing = anims.Select(r => new[] { "idle", "shamble", "walk", "zombieRun" }.First(a => r.GetComponent<ZombieScript>().animatedZombie.animation.IsPlaying(a))).Distinct().ToList();
 		Assert.True(playing.Count >= 3);
@@ -235,12 +260,25 @@ public class RunTests
 	}
 
 	[Fact]
+	public void Jumper_KilledOnCar_LeavesTheCarWhenItsSegmentPasses()
+	{
+		ToMap();
+		RoadObject j = JumperOnCar();
+		j.transform.parent = Object.FindObjectOfType<Road>().transform;
+		j.zombie.OnShot(10, Car.Position);
+		Car.transform.position += Vector3.forward * 500;
+		Engine.Step();
+		Assert.Equal(0, Car.vPhysics.GetZombiesOnCar(0));
+	}
+
+	[Fact]
 	public void Jumper_HittingRoadObjectDies()
 	{
 		ToMap();
 		RoadObject j = JumperOnCar();
 		int kills = Mode.kills;
-		Spawn(RoadObject.eType.zombie_normal, Car.Position + new Vector3(-2.5f, 0, 15));
+		RoadObject barrier = CGame.Instance.getRoadFromBundle("RoadType_Winter_Normal").GetComponentsInChildren<RoadObject>(true).First(r => r.name == "barrier");
+		Object.Instantiate(barrier, Car.Position + new Vector3(-2.5f, 0, 15), Quaternion.identity);
 		Engine.Run(1.5f);
 		Assert.Equal(kills + 1, Mode.kills);
 		Assert.Equal(100, Mode.score);
@@ -291,9 +329,14 @@ public class RunTests
 		ToMap(weapon: Weapon.eWeaponID.MachineGun);
 		StartRun();
 		Engine.Run(5);
+		for (int i = 0; i < 10; i++) Car.addNitroAfterShootTarget();
 		Car.Fuel = 0;
 		Engine.Step();
 		int kills = Mode.kills;
+		Assert.False(Playing("beastLoop"));
+		foreach (string stat in new[] { "City_Score = " + Mode.score, "City_Distance = " + (int)Mode.distance, "City_ZombiesKilled = " + kills, "Total_ZombiesKilled = " + kills, "Total_KM = 0" }) {
+			Assert.Contains("Kongregate stat " + stat, Engine.Log);
+		}
 		Assert.Equal(GameMode.eState.ended, Mode.State);
 		Assert.True(kills > 0);
 		Assert.True(Playing("endGameMusic"));
@@ -306,6 +349,34 @@ public class RunTests
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(1, CGame.lastGarageMenu);
 		Assert.Equal(kills, CGame.Instance.player.ZombiesKilled);
+	}
+
+	[Fact]
+	public void Escape_PausesRun_MusicAndSkidWithIt_EscapeResumes()
+	{
+		ToMap();
+		StartRun();
+		Engine.Hold(KeyCode.LeftArrow);
+		Game.Do("key Escape");
+		Assert.Equal(GameMode.eState.paused, Mode.State);
+		Assert.Contains("[btn_resume]", Game.Screen());
+		Assert.NotNull(Sound.transform.Find("Audio: Menu_Show_Metal_Popup"));
+		Assert.False(Playing("ingameMusic"));
+		Assert.True(Sound.transform.Find("carSkiddingLoop").GetComponent<AudioSource>().mute);
+		Game.Do("key Escape");
+		Assert.Equal(GameMode.eState.inprogress, Mode.State);
+		Assert.True(Playing("ingameMusic"));
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void FPSCounter_ShownAndTappedOnScreen()
+	{
+		ToMap();
+		Engine.Run(0.5f);
+		Assert.Contains("[50.0] (OnGUI)", Game.Screen());
+		Game.Do("tap 50.0");
+		Assert.False(CGame.Instance.GUICamera.enabled);
 	}
 
 	[Fact]

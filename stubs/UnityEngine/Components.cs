@@ -126,7 +126,7 @@ namespace UnityEngine
 
 		public bool isPlaying => (playing && !paused) || oneShots.Count > 0;
 		public float time { get => playTime; set => playTime = value; }
-		public void Play() { if (IsNull(clip)) return; playing = true; paused = false; playTime = 0; }
+		public void Play() { if (IsNull(clip)) return; if (!paused) playTime = 0; playing = true; paused = false; }
 		public void Pause() { if (playing) paused = true; }
 		public void Stop() { playing = false; paused = false; playTime = 0; }
 		public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);

@@ -40,7 +40,7 @@ namespace UnityEngine
 			Screen.Reset(); Time.Reset(); Random.Reset(); PlayerPrefs.Reset();
 			AudioListener.volume = 1; AudioListener.pause = false;
 			Application.level = 0; Application.levelName = ""; Application.targetFrameRate = -1;
-			Log.Clear();
+			Log.Clear(); GuiButtons = new string[0]; GUILayout.pressed = null;
 		}
 
 		static void Kill(GameObject g) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
@@ -64,6 +64,10 @@ namespace UnityEngine
 		}
 		public static void RegisterAsset(Object asset) => RegisterAsset(asset.name, asset);
 		public static void RegisterAsset(string name, Object asset) => Resources.assets[name] = asset;
+
+		// The texts of the OnGUI buttons drawn in the last frame; a press makes that button return true in the next OnGUI.
+		public static string[] GuiButtons = new string[0];
+		public static void PressGuiButton(string text) => GUILayout.pressed = text;
 
 		public static void Hold(KeyCode k) => Input.held.Add(k);
 		public static void Release(KeyCode k) => Input.held.Remove(k);
@@ -108,7 +112,9 @@ namespace UnityEngine
 					if (Time.t >= d.at - 1e-5f) { delayed.Remove(d); DestroyNow(d.obj); }
 				foreach (var w in downloads.ToArray()) if (w.Advance()) downloads.Remove(w);
 
+				GUILayout.drawn.Clear();
 				foreach (var c in LiveComponents()) if (c.started && Eligible(c)) Send(c, "OnGUI");
+				GuiButtons = GUILayout.drawn.ToArray(); GUILayout.pressed = null;
 
 				if (pendingLevel >= 0) { int l = pendingLevel; pendingLevel = -1; DoLoad(l); }
 			}
@@ -151,7 +157,7 @@ namespace UnityEngine
 				for (int j = 0; cols[i].c.isTrigger && j < cols.Count; j++)
 				{
 					var a = cols[i]; var b = cols[j];
-					if (i == j || (b.c.isTrigger && j < i)) continue;
+					if (i == j || (b.c.isTrigger && j < i) || !(HasBody(a.c) || HasBody(b.c))) continue;
 					if (a.min.x >= b.max.x || b.min.x >= a.max.x || a.min.y >= b.max.y || b.min.y >= a.max.y || a.min.z >= b.max.z || b.min.z >= a.max.z) continue;
 					int ia = a.c.instanceId, ib = b.c.instanceId;
 					long key = ((long)Math.Min(ia, ib) << 32) | (uint)Math.Max(ia, ib);
@@ -168,9 +174,24 @@ namespace UnityEngine
 			}
 		}
 
+		// Unity sends trigger messages only where one side has a Rigidbody on its object or a parent.
+		static bool HasBody(Collider c)
+		{
+			for (var t = c.transform; t != null; t = t.parent)
+				if (!Object.IsNull(t.GetComponent<Rigidbody>())) return true;
+			return false;
+		}
+
 		static bool Eligible(Component c) => !c.destroyed && c.awoken && c.go.activeInHierarchy && (!(c is Behaviour b) || b.isEnabled);
 
-		static void DoStart(Component c) { c.started = true; Send(c, "Start"); }
+		// No culling here: an object with an enabled Renderer is visible once it has started.
+		static void DoStart(Component c)
+		{
+			c.started = true;
+			Send(c, "Start");
+			var r = c.destroyed ? null : c.GetComponent<Renderer>();
+			if (!Object.IsNull(r) && r.enabled) Send(c, "OnBecameVisible");
+		}
 
 		static List<Component> LiveComponents()
 		{
@@ -217,6 +238,7 @@ namespace UnityEngine
 		}
 
 		static void SendToObject(GameObject g, string name, object[] args) { foreach (var c in g.components.ToArray()) if (Eligible(c)) Send(c, name, args); }
+		internal static void SendMessage(GameObject g, string name, object value) => SendToObject(g, name, new[] { value });
 
 		internal static void Register(GameObject g) => objects.Add(g);
 

@@ -178,6 +178,8 @@ namespace UnityEngine
 		public Light light => GetComponent<Light>();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
+		public void SendMessage(string methodName, object value) => Engine.SendMessage(go, methodName, value);
+
 		internal virtual void OnCloned() { }
 	}
 

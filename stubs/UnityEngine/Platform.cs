@@ -144,7 +144,15 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static bool Button(string text) => false;
+		internal static readonly List<string> drawn = new List<string>();
+		internal static string pressed;
+		public static bool Button(string text)
+		{
+			drawn.Add(text);
+			if (text != pressed) return false;
+			pressed = null;
+			return true;
+		}
 	}
 
 	public static class Debug
