@@ -15,6 +15,7 @@ public class PopupLayer : GUILayer
 
 	private PopupGUI pauseGUI;
 	private PopupGUI tutorialGUI;
+	private PopupGUI cloudGUI;
 
 	private IAPScreenGUI iapScreenGUI;
 
@@ -180,9 +181,13 @@ public class PopupLayer : GUILayer
 		CGame.Instance.player.Is18Checked = true;
 	}
 
+	// Only one cloud question is open at a time.
 	public IEnumerator ShowCheckCloudGUI()
 	{
-		PopupGUI gui = ShowPopupGUI(Localization.Localize("CLOUD_title").ToUpper(), Localization.Localize("CLOUD_text"), "yes", delegate {
+		if (cloudGUI != null) {
+			yield break;
+		}
+		PopupGUI gui = cloudGUI = ShowPopupGUI(Localization.Localize("CLOUD_title").ToUpper(), Localization.Localize("CLOUD_text"), "yes", delegate {
 			PlayerPrefs.SetInt("CloudEnabled", 1);
 			CGame.Instance.player.MergeData(PluginManager.core.GetCloudData());
 		}, delegate { PlayerPrefs.SetInt("CloudEnabled", 0); });

@@ -239,4 +239,14 @@ public class PlayerTests
 		Assert.Equal(5200 - Price(V.OldCar), P.Cash);
 		Assert.Equal(P.GetSaveDataStr(), PluginManager.core.GetCloudData());
 	}
+
+	[Fact]
+	public void SignedInStartAsksTheCloudQuestionOnce()
+	{
+		Game.Start(kongUser: "alice:1001");
+		PlayerPrefs.SetString("CloudSaveData", "{}");
+		PlayerPrefs.SetString("CloudSaveData1001", "{}");
+		Engine.Run(3);
+		Assert.Equal(2, Game.Screen().Split("CLOUD SAVE").Length);
+	}
 }
