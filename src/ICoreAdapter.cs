@@ -11,7 +11,8 @@ public abstract class ICoreAdapter
 }
 
 /// <summary>
-/// Keeps the cloud copy of the save under one PlayerPrefs key.
+/// Keeps the cloud copy of the save under one PlayerPrefs key per portal user, as Player keys
+/// PlayerData, so a copy and its purchases stay with the user who made them.
 /// </summary>
 public class CoreAdapter : ICoreAdapter
 {
@@ -23,13 +24,18 @@ public class CoreAdapter : ICoreAdapter
 		return false;
 	}
 
+	private static string Key()
+	{
+		return CLOUD_KEY + (KongregateAPI.isConnected && !KongregateAPI.isGuest ? KongregateAPI.UserId : string.Empty);
+	}
+
 	public override void SaveCloudData(string data)
 	{
-		PlayerPrefs.SetString(CLOUD_KEY, data);
+		PlayerPrefs.SetString(Key(), data);
 	}
 
 	public override string GetCloudData()
 	{
-		return PlayerPrefs.GetString(CLOUD_KEY, string.Empty);
+		return PlayerPrefs.GetString(Key(), string.Empty);
 	}
 }

@@ -249,4 +249,22 @@ public class PlayerTests
 		Engine.Run(3);
 		Assert.Equal(2, Game.Screen().Split("CLOUD SAVE").Length);
 	}
+
+	[Fact]
+	public void CloudCopyStaysWithItsPortalUser()
+	{
+		string file = TempPrefs();
+		try {
+			Game.ToGarage(kongUser: "alice:1001", prefsFile: file);
+			PlayerPrefs.SetInt("CloudEnabled", 1);
+			P.Has_IAP_DoubleCoins = true;
+			P.BuyVehicle(V.OldCar);
+			Game.Do("quit");
+
+			Game.ToGarage(kongUser: "bob:2002", prefsFile: file);
+			Assert.False(P.Has_IAP_DoubleCoins);
+		} finally {
+			File.Delete(file);
+		}
+	}
 }
