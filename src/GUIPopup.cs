@@ -77,7 +77,14 @@ public class GUIPopup : MonoBehaviour
 			case UController.eControlButton.RIGHT:
 			case UController.eControlButton.DOWN: {
 				int step = (button == UController.eControlButton.LEFT || button == UController.eControlButton.UP) ? -1 : 1;
-				_selectedOkButton = Mathf.Clamp(_selectedOkButton + step, 0, _okButtons.Count - 1);
+				// Hidden buttons are passed over; with no shown button that way the choice stays.
+				int next = _selectedOkButton + step;
+				while (next >= 0 && next < _okButtons.Count && !_okButtons[next].gameObject.activeInHierarchy) {
+					next += step;
+				}
+				if (next >= 0 && next < _okButtons.Count) {
+					_selectedOkButton = next;
+				}
 				ReInitByController();
 				break;
 			}

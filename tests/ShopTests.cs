@@ -93,6 +93,18 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ControllerMovesRowByRowThroughShownButtons()
+	{
+		OpenShop();
+		Game.Do("key DownArrow");
+		Game.Do("key Return");
+		Assert.Equal(1, Count("Kred purchase dialog"));
+		Game.Do("key DownArrow");
+		Game.Do("key Return");
+		Assert.Equal(1, Count("purchase routez_double_cash"));
+	}
+
+	[Fact]
 	public void OwnedDoubleCoinsAreNotBoughtAgain()
 	{
 		OpenShop();
