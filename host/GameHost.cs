@@ -35,9 +35,11 @@ public static class GameHost
 		Scenes.Register();
 	}
 
+	// A start with WWW_ROOT unset is offline.
 	public static void Boot()
 	{
 		Setup();
+		Engine.Reachability = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("WWW_ROOT")) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 		Engine.LoadLevelNow(0);
 	}
 
@@ -81,6 +83,14 @@ public static class GameHost
 				break;
 			case "resume":
 				Engine.Pause(false);
+				Engine.Step();
+				break;
+			case "offline":
+				Engine.Reachability = NetworkReachability.NotReachable;
+				Engine.Step();
+				break;
+			case "online":
+				Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 				Engine.Step();
 				break;
 			case "show":

@@ -23,7 +23,8 @@ public class BootTests
 	[Fact]
 	public void OfflineDownloadsFail()
 	{
-		Game.Start(online: false);
+		Game.Start();
+		Game.Do("offline");
 		Engine.Run(3);
 		Assert.DoesNotContain("Download vehicles is done!", Engine.Log);
 		Assert.Contains(Engine.Log, l => l.Contains("Vehicles9.unity3d: Could not resolve host"));

@@ -62,16 +62,15 @@ public class PortalTests
 	[Fact]
 	public void OfflineStartConnectsWhenTheNetworkOpens()
 	{
-		Game.Start(kongUser: "bob:42");
-		Engine.Reachability = NetworkReachability.NotReachable;
+		Game.Start(online: false, kongUser: "bob:42");
 		Engine.Run(3);
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.False(KongregateAPI.isConnected);
 		Assert.False(Social.IsLoggedIn());
 		Assert.Equal(0, LoadedStats());
 
-		Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Engine.Step();
+		Game.Do("online");
+		Assert.Contains("Kongregate API connected as bob (42)", Engine.Log);
 		Assert.True(Social.IsLoggedIn());
 		Assert.Equal("Loaded", Social.getStatID(eLeaderboard.Loaded));
 		Assert.Equal(1, LoadedStats());

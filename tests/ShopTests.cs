@@ -8,10 +8,7 @@ public class ShopTests
 {
 	static IAPScreenGUI OpenShop(bool online = true)
 	{
-		Game.ToGarage();
-		if (!online) {
-			Engine.Reachability = NetworkReachability.NotReachable;
-		}
+		Game.ToGarage(online);
 		Game.Do("tap btn_play");
 		Game.Do("tap btn_shop");
 		return UnityEngine.Object.FindObjectOfType<IAPScreenGUI>();
@@ -74,6 +71,7 @@ public class ShopTests
 		PluginManager.iap.PurchaseProduct(eIAP.pack_1);
 		Assert.Equal(0, Count("Kongregate purchase"));
 		Assert.Equal(cash, CGame.Instance.player.Cash);
+		Assert.Contains("No Connection", Game.Screen());
 	}
 
 	[Fact]

@@ -95,7 +95,7 @@ namespace UnityEngine
 				path = Uri.UnescapeDataString(uri.AbsolutePath);
 			}
 			var root = Environment.GetEnvironmentVariable("WWW_ROOT");
-			if (string.IsNullOrEmpty(root)) { err = "Could not resolve host: " + host; return; }
+			if (string.IsNullOrEmpty(root) || Engine.Reachability == NetworkReachability.NotReachable) { err = "Could not resolve host: " + host; return; }
 			var file = Path.Combine(root, path.TrimStart('/'));
 			if (!File.Exists(file)) { err = "404 Not Found"; return; }
 			try
