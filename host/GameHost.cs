@@ -43,8 +43,27 @@ public static class GameHost
 		Engine.LoadLevelNow(0);
 	}
 
-	// One command line; false when the host should stop.
+	// A command that cannot be done: the host says why and goes on.
+	class CommandError : Exception
+	{
+		public CommandError(string message) : base(message) { }
+	}
+
+	// One command line; false when the host should stop. An exception from the game during a
+	// command is logged as a frame's is, and the host goes on.
 	public static bool Execute(string line, TextWriter output)
+	{
+		try {
+			return Command(line, output);
+		} catch (CommandError e) {
+			output.WriteLine(e.Message);
+		} catch (Exception e) {
+			Debug.LogError(e.ToString());
+		}
+		return true;
+	}
+
+	static bool Command(string line, TextWriter output)
 	{
 		string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) {
@@ -53,7 +72,11 @@ public static class GameHost
 		string arg = words.Length > 1 ? words[1] : string.Empty;
 		switch (words[0]) {
 			case "wait":
-				Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+				float seconds;
+				if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) {
+					throw new CommandError("not a number of seconds: " + arg);
+				}
+				Engine.Run(seconds);
 				break;
 			case "key":
 				Engine.Press(ParseKey(arg));
@@ -108,7 +131,11 @@ public static class GameHost
 
 	static KeyCode ParseKey(string name)
 	{
-		return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+		KeyCode key;
+		if (!Enum.TryParse(name, true, out key) || !Enum.IsDefined(typeof(KeyCode), key)) {
+			throw new CommandError("no key " + name);
+		}
+		return key;
 	}
 
 	// The screen: every active label's text and button, in scene order.

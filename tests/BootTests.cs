@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -42,5 +44,18 @@ public class BootTests
 		Game.Do("hold Escape");
 		Assert.False(Screen.fullScreen);
 		Assert.Equal(800, Screen.width);
+	}
+
+	[Fact]
+	public void CommandErrorsAreToldAndTheHostGoesOn()
+	{
+		Game.ToGarage();
+		GameObject.Find("btn_play").GetComponent<UIButton>().AddInputDelegate((ref POINTER_INFO ptr) => throw new InvalidOperationException("handler fault"));
+		StringWriter output = new StringWriter();
+		Assert.True(GameHost.Execute("key Foo", output));
+		Assert.True(GameHost.Execute("wait abc", output));
+		Assert.True(GameHost.Execute("tap btn_play", output));
+		Assert.Equal("no key Foo\nnot a number of seconds: abc\n", output.ToString());
+		Assert.Contains(Engine.Log, l => l.StartsWith("Error: System.InvalidOperationException: handler fault"));
 	}
 }
