@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -23,7 +25,8 @@ public class BootTests
 	[Fact]
 	public void OfflineDownloadsFail()
 	{
-		Game.Start(online: false);
+		Game.Start();
+		Game.Do("offline");
 		Engine.Run(3);
 		Assert.DoesNotContain("Download vehicles is done!", Engine.Log);
 		Assert.Contains(Engine.Log, l => l.Contains("Vehicles9.unity3d: Could not resolve host"));
@@ -41,5 +44,18 @@ public class BootTests
 		Game.Do("hold Escape");
 		Assert.False(Screen.fullScreen);
 		Assert.Equal(800, Screen.width);
+	}
+
+	[Fact]
+	public void CommandErrorsAreToldAndTheHostGoesOn()
+	{
+		Game.ToGarage();
+		GameObject.Find("btn_play").GetComponent<UIButton>().AddInputDelegate((ref POINTER_INFO ptr) => throw new InvalidOperationException("handler fault"));
+		StringWriter output = new StringWriter();
+		Assert.True(GameHost.Execute("key Foo", output));
+		Assert.True(GameHost.Execute("wait abc", output));
+		Assert.True(GameHost.Execute("tap btn_play", output));
+		Assert.Equal("no key Foo\nnot a number of seconds: abc\n", output.ToString());
+		Assert.Contains(Engine.Log, l => l.StartsWith("Error: System.InvalidOperationException: handler fault"));
 	}
 }

@@ -239,4 +239,32 @@ public class PlayerTests
 		Assert.Equal(5200 - Price(V.OldCar), P.Cash);
 		Assert.Equal(P.GetSaveDataStr(), PluginManager.core.GetCloudData());
 	}
+
+	[Fact]
+	public void SignedInStartAsksTheCloudQuestionOnce()
+	{
+		Game.Start(kongUser: "alice:1001");
+		PlayerPrefs.SetString("CloudSaveData", "{}");
+		PlayerPrefs.SetString("CloudSaveData1001", "{}");
+		Engine.Run(3);
+		Assert.Equal(2, Game.Screen().Split("CLOUD SAVE").Length);
+	}
+
+	[Fact]
+	public void CloudCopyStaysWithItsPortalUser()
+	{
+		string file = TempPrefs();
+		try {
+			Game.ToGarage(kongUser: "alice:1001", prefsFile: file);
+			PlayerPrefs.SetInt("CloudEnabled", 1);
+			P.Has_IAP_DoubleCoins = true;
+			P.BuyVehicle(V.OldCar);
+			Game.Do("quit");
+
+			Game.ToGarage(kongUser: "bob:2002", prefsFile: file);
+			Assert.False(P.Has_IAP_DoubleCoins);
+		} finally {
+			File.Delete(file);
+		}
+	}
 }
