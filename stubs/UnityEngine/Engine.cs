@@ -138,7 +138,7 @@ namespace UnityEngine
 
 		static void Triggers()
 		{
-			var cols = new List<(Collider c, Vector3 min, Vector3 max)>();
+			var cols = new List<(Collider c, Vector3 min, Vector3 max, bool body)>();
 			foreach (var g in objects.ToArray())
 			{
 				if (g.destroyed || !g.activeInHierarchy) continue;
@@ -148,7 +148,7 @@ namespace UnityEngine
 					var t = b.transform;
 					var center = t.position + t.rotation * b.center;
 					var half = new Vector3(Math.Abs(b.size.x), Math.Abs(b.size.y), Math.Abs(b.size.z)) * 0.5f;
-					cols.Add((b, center - half, center + half));
+					cols.Add((b, center - half, center + half, HasBody(b)));
 				}
 			}
 			var now = new HashSet<long>();
@@ -157,7 +157,7 @@ namespace UnityEngine
 				for (int j = 0; cols[i].c.isTrigger && j < cols.Count; j++)
 				{
 					var a = cols[i]; var b = cols[j];
-					if (i == j || (b.c.isTrigger && j < i) || !(HasBody(a.c) || HasBody(b.c))) continue;
+					if (i == j || (b.c.isTrigger && j < i) || !(a.body || b.body)) continue;
 					if (a.min.x >= b.max.x || b.min.x >= a.max.x || a.min.y >= b.max.y || b.min.y >= a.max.y || a.min.z >= b.max.z || b.min.z >= a.max.z) continue;
 					int ia = a.c.instanceId, ib = b.c.instanceId;
 					long key = ((long)Math.Min(ia, ib) << 32) | (uint)Math.Max(ia, ib);
