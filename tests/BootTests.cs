@@ -34,6 +34,30 @@ public class BootTests
 	}
 
 	[Fact]
+	public void OfflineStartServesTheBundlesDownloadedOnline()
+	{
+		string prefs = PlayerTests.TempPrefs();
+		try {
+			Game.ToGarage(prefsFile: prefs);
+			GameHost.Execute("quit", TextWriter.Null);
+			Game.ToGarage(online: false, prefsFile: prefs);
+			Assert.Contains("Download vehicles is done!", Engine.Log);
+			Assert.Contains("Import maps ...7", Engine.Log);
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error:"));
+			Game.Do("tap btn_play");
+			Game.Do("tap btn_drive");
+			Engine.Run(2);
+			Game.Do("tap btn_start");
+			Engine.Run(1);
+			Assert.Equal(GameMode.eState.inprogress, Gamelogic.GameMode().State);
+			Assert.Contains("Kills 0", Game.Screen());
+		} finally {
+			File.Delete(prefs);
+			Directory.Delete(prefs + ".cache", true);
+		}
+	}
+
+	[Fact]
 	public void F11GoesFullScreenAndEscapeBack()
 	{
 		Game.ToGarage();

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Security.Cryptography;
 using System.Text;
 
 namespace UnityEngine
@@ -57,6 +58,7 @@ namespace UnityEngine
 		string err, body = "";
 		byte[] data = new byte[0];
 		AssetBundle bundle;
+		int version = -1;
 
 		public WWW(string url)
 		{
@@ -64,7 +66,7 @@ namespace UnityEngine
 			startFrame = Time.frameCount;
 			Engine.downloads.Add(this);
 		}
-		public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
+		public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url) { version = version };
 
 		public string url => address;
 		public bool isDone => done;
@@ -80,7 +82,13 @@ namespace UnityEngine
 		{
 			if (done) return true;
 			if (Time.frameCount - startFrame < DownloadFrames) return false;
-			Fetch();
+			var cached = version < 0 ? null : BundleCache.Get(address, version);
+			if (cached != null) Take(cached);
+			else
+			{
+				Fetch();
+				if (err == null && version >= 0) BundleCache.Put(address, version, data);
+			}
 			if (err != null) Debug.LogWarning("WWW " + address + ": " + err);
 			done = true;
 			return true;
@@ -98,12 +106,39 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(root) || Engine.Reachability == NetworkReachability.NotReachable) { err = "Could not resolve host: " + host; return; }
 			var file = Path.Combine(root, path.TrimStart('/'));
 			if (!File.Exists(file)) { err = "404 Not Found"; return; }
-			try
-			{
-				data = File.ReadAllBytes(file);
-				body = Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
-			}
+			try { Take(File.ReadAllBytes(file)); }
 			catch (Exception e) { err = e.Message; data = new byte[0]; body = ""; }
+		}
+
+		void Take(byte[] d)
+		{
+			data = d;
+			body = Encoding.UTF8.GetString(d).TrimStart('\uFEFF');
+		}
+	}
+
+	// The engine's cache of what LoadFromCacheOrDownload downloaded, under its URL and version: a folder named
+	// after the PlayerPrefs file with ".cache" added, or memory (cleared at each boot) when that file is unset.
+	static class BundleCache
+	{
+		static readonly Dictionary<string, byte[]> memory = new Dictionary<string, byte[]>();
+		internal static void Reset() => memory.Clear();
+
+		static string Key(string url, int version) => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(version + " " + url)));
+		static string Folder => string.IsNullOrEmpty(PlayerPrefs.FilePath) ? null : PlayerPrefs.FilePath + ".cache";
+
+		internal static byte[] Get(string url, int version)
+		{
+			if (Folder == null) return memory.TryGetValue(Key(url, version), out var d) ? d : null;
+			var file = Path.Combine(Folder, Key(url, version));
+			return File.Exists(file) ? File.ReadAllBytes(file) : null;
+		}
+
+		internal static void Put(string url, int version, byte[] data)
+		{
+			if (Folder == null) { memory[Key(url, version)] = data; return; }
+			Directory.CreateDirectory(Folder);
+			File.WriteAllBytes(Path.Combine(Folder, Key(url, version)), data);
 		}
 	}
 }

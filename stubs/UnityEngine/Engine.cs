@@ -37,7 +37,7 @@ namespace UnityEngine
 			Resources.assets.Clear();
 			scenes.Clear(); downloads.Clear(); coroutines.Clear(); delayed.Clear(); overlapping.Clear();
 			Input.Reset(); Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			Screen.Reset(); Time.Reset(); Random.Reset(); PlayerPrefs.Reset();
+			Screen.Reset(); Time.Reset(); Random.Reset(); PlayerPrefs.Reset(); BundleCache.Reset();
 			AudioListener.volume = 1; AudioListener.pause = false;
 			Application.level = 0; Application.levelName = ""; Application.targetFrameRate = -1;
 			Log.Clear(); GuiButtons = new string[0]; GUILayout.pressed = null;

@@ -174,7 +174,7 @@ namespace UnityEngine
 		static Dictionary<string, object> P { get { if (prefs == null) Load(); return prefs; } }
 		internal static void Reset() => prefs = null;
 
-		static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
+		internal static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
 
 		static void Load()
 		{
