@@ -12,8 +12,6 @@ public static partial class Scenes
 		item.lbl_buy_title.transform.parent = item.btn_buy.transform;
 		item.btn_buy.spriteText = item.lbl_realvalue_onbtn;
 		item.lbl_free_text.transform.parent = item.go_free.transform;
-		// The label's text in the prefab; Init sets it only on the free-coins row.
-		item.lbl_realvalue.Text = Localization.Localize("GENERAL_no_connection");
 		IAPScreenGUI shop = Prefabs.Make<IAPScreenGUI>("IAPScreenGUI");
 		shop.ps_bgr.gameObject.AddComponent<MeshRenderer>();
 		shop.btn_back.name = "btn_shop_back";

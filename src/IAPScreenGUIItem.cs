@@ -90,7 +90,7 @@ public class IAPScreenGUIItem : MonoBehaviour
 
 		lbl_cash.SetText(c);
 
-		string Value = _package.RealValue + " Kreds";
+		string Value = (_package.RealValue != null) ? _package.RealValue + " Kreds" : null;
 
 		// Connectivity is read once, at Init. The row does not change if the connection changes
 		// later.
@@ -114,10 +114,7 @@ public class IAPScreenGUIItem : MonoBehaviour
 			{
 				lbl_realvalue_onbtn.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + Value);
 			}
-			else
-			{
-				lbl_realvalue.SetText(Localization.Localize("GENERAL_no_connection"));
-			}
+			lbl_realvalue.SetText(Localization.Localize("GENERAL_no_connection"));
 		}
 		lbl_desc.SetText(Smile.FONT_COLOR_RESULTS_YELLOW + _package.Description);
 	}
