@@ -601,6 +601,9 @@ public class Player
 	        Logger.Warning("Vehicle is not owned! (ItemID : " + id + ")");
 	        return false;
 		}
+		// Unlock-all owns every vehicle: one not bought yet starts its upgrades here.
+		if (!ownedVehicles.ContainsKey(id))
+			ownedVehicles.Add(id, new int[3]);
 		
 		int currentUpgradeLevel = ownedVehicles[id][n];
 		

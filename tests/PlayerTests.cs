@@ -111,6 +111,11 @@ public class PlayerTests
 		Assert.Equal(1000000 - spent, P.Cash);
 		Assert.Equal(1, P.GetVehicleUpgrade(V.OldCar, 0));
 		Assert.Equal(Vehicle.MAX_VEHICLE_UPGRADE, P.GetVehicleUpgrade(V.OldCar, 1));
+
+		// Unlock-all owns a vehicle that was never bought, and its parts upgrade too.
+		P.Has_IAP_UnlockedAllItem = true;
+		Assert.True(P.UpgradeVehicle(V.Jeep, 0));
+		Assert.Equal(1, P.GetVehicleUpgrade(V.Jeep, 0));
 	}
 
 	[Fact]
