@@ -92,6 +92,9 @@ public class Zombie
 		striker_speed = 0;
 		isStorming = false;
 		runner_vel = Vector3.zero;
+		isBurning = false;
+		burnDamage = 0;
+		playedJumperSound = false;
 	}
 	
 	public void SetAsStormingZombie()
@@ -357,7 +360,8 @@ public class Zombie
 				{
 					if(jumper_state != 3)
 					{
-						jumper_state = 3;
+						// Only a zombie on the car falls off it; one idle or mid-jump stays out of the car's count.
+						if(jumper_state == 2) jumper_state = 3;
 						
 						if(slicer != null)
 						{
