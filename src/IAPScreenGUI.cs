@@ -62,6 +62,13 @@ public class IAPScreenGUI : GUIPopup
 		PluginManager.OnVideoEnd += ResumeSound;
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		PluginManager.OnVideoStart -= MuteSound;
+		PluginManager.OnVideoEnd -= ResumeSound;
+	}
+
 	private void InitLabels()
 	{
 		lbl_title.borderColor = Smile.FONT_BORDER_COLOR;
@@ -191,10 +198,15 @@ public class IAPScreenGUI : GUIPopup
 
 	protected override void ReInitByController()
 	{
-		// Indexes below 2 are not mapped to a row, so the list does not scroll for them.
-		if (_selectedOkButton >= 2)
+		// Index 0 is the back button; each row after it has two buttons, and the rows fill the
+		// first list before the second.
+		if (_selectedOkButton >= 1)
 		{
-			packs_scr_list.ScrollToItem(_selectedOkButton - 2, 0f);
+			int row = (_selectedOkButton - 1) / 2;
+			if (row < packs_scr_list.Count)
+				packs_scr_list.ScrollToItem(row, 0f);
+			else
+				packs_scr_list2.ScrollToItem(row - packs_scr_list.Count, 0f);
 		}
 	}
 
