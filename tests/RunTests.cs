@@ -220,6 +220,14 @@ public class RunTests
 		StartRun();
 		Assert.Equal(0, z.zombie.Health());
 		Assert.Equal(1, Mode.kills);
+
+		// Spawned again behind the car and set alight, it burns from full health.
+		z.transform.position = Car.Position + new Vector3(4, 0, -10);
+		z.gameObject.SetActive(true);
+		z.Activate();
+		z.zombie.Burn();
+		Engine.Step();
+		Assert.Equal(7, z.zombie.Health());
 	}
 
 	// Jumpers jump onto the car beside them, hang on and fall off after 15 s or when the car dies.

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,17 @@ public class ShopTests
 		Assert.False(CGame.popupLayer.HasIAPScreenGUI());
 		Assert.DoesNotContain("+5,000 Coins", Game.Screen());
 		Assert.Equal(1, Time.timeScale);
+
+		// Reopened, with a price that did not load: that row offers no buy, and a video leaves the
+		// sound as it was, though the first shop was closed.
+		IAPPackage.GetIAPPackage(eIAP.pack_0).RealValue = null;
+		Game.Do("tap btn_shop");
+		Assert.False(Row("+5,000 Coins").btn_buy.gameObject.activeSelf);
+		Assert.Equal("No connection", Row("+5,000 Coins").lbl_realvalue.Text);
+		foreach (string e in new[] { "OnVideoStart", "OnVideoEnd" }) {
+			((Action)typeof(PluginManager).GetField(e, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))();
+		}
+		Assert.Equal(1, AudioListener.volume);
 	}
 
 	[Fact]
