@@ -132,8 +132,8 @@ public class CGame : MonoBehaviour
 	}
 	
 	public void addConnectionChangedHandler() {
-		// Removing before adding keeps one subscription even if this runs again for a new
-		// instance.
+		// Removing before adding keeps one subscription if this runs again; OnDestroy removes this
+		// instance's, so a new instance does not stack on an old one.
 		KongregateAPI.OnLoginFinished -= OnKongregateConnectionChanged;
 		KongregateAPI.OnLoginFinished += OnKongregateConnectionChanged;
 		PluginManager.iap.OnPurchaseSuccess -= OnPurchaseSuccess;
@@ -193,6 +193,7 @@ public class CGame : MonoBehaviour
 	
 	private void OnDestroy()
 	{
+		KongregateAPI.OnLoginFinished -= OnKongregateConnectionChanged;
 		PluginManager.iap.OnPurchaseSuccess -= OnPurchaseSuccess;
 	}
 	
@@ -703,6 +704,7 @@ public class CameraLogic : MonoBehaviour
 		else
 		{
 			cinematic_mode = false;
+			changeToNormal = true;
 			changeToNormal_t = 0;
 			changeToNormal_fromPos = pos;
 			changeToNormal_fromRot = rot;
@@ -739,7 +741,7 @@ public class CameraLogic : MonoBehaviour
 	    }
 	    
 	    // A higher RPM gives a more negative offset, which moves the camera back along z.
-	    rpmDistanceNeed = tmpUpdateAntiHop * -1f;
+	    rpmDistanceNeed = lastRPM * -1f;
 	}
 
 	void FixedUpdate()

@@ -19,6 +19,6 @@ public class Logger
 	}
 	public static void Error(string msg)
 	{
-		if (enableErrors) Debug.Log(msg);
+		if (enableErrors) Debug.LogError(msg);
 	}
 }

@@ -310,7 +310,7 @@ public class SoundManager : MonoBehaviour {
 			aud.transform.parent=transform;
 			zombieAmbient=aud.AddComponent<AudioSource>();
 			zombieAmbient.clip=sounds[gotcha];
-			zombieAmbient.volume=musicVolume;
+			zombieAmbient.volume=soundVolume;
 			zombieAmbient.loop=false;
 			zombieAmbient.Play();
 			GameObject.Destroy(aud,sounds[gotcha].length);

@@ -91,6 +91,7 @@ public class Splash : MonoBehaviour {
 			idx = Mathf.Max(0, (idx==0) ? linksForVechileAssets.Length - 1 : 0);
 			url = linksForVechileAssets[idx];
 			
+			www_vehicle.Dispose();
 			www_vehicle = WWW.LoadFromCacheOrDownload(url,1);
 			yield return www_vehicle;
 		}
@@ -121,6 +122,7 @@ public class Splash : MonoBehaviour {
 
 			url = linksForMapAssets[idx];
 			
+			www_map.Dispose();
 			www_map = WWW.LoadFromCacheOrDownload(url,1);
 			yield return www_map;
 		}
