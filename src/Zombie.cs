@@ -360,7 +360,8 @@ public class Zombie
 				{
 					if(jumper_state != 3)
 					{
-						// Only a zombie on the car falls off it; one idle or mid-jump stays out of the car's count.
+						// Only a zombie on the car falls off it; one idle or mid-jump was never in
+						// the car's count.
 						if(jumper_state == 2) jumper_state = 3;
 						
 						if(slicer != null)
