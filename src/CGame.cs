@@ -80,8 +80,7 @@ public class CGame : MonoBehaviour
 		// Half the screen height as orthographic size makes one world unit equal one pixel, e.g.
 		// 768 px high gives a size of 384.
 		GUICamera.orthographicSize = GfxSettings.Instance().GetScreenHeight() / 2f;
-		Localization localization = GameObject.Find("Localization").GetComponent<Localization>();
-		localization.Awaken();
+		GameObject.Find("Localization").GetComponent<Localization>().Awaken();
 		InitLayers(); // enable the menu layer and enable popup layer
 		player = new Player(); // init new player
 
@@ -874,7 +873,7 @@ public class CameraLogic : MonoBehaviour
 			}
 			else
 			{
-				pos.x = pos.x*-1;;
+				pos.x = pos.x*-1;
 			}
 			
 			Ray ray = new Ray(pos+new Vector3(0, 2, 0), Vector3.down); //fire a ray from above the player and check for hit position

@@ -18,7 +18,7 @@ public class FPSCounter : MonoBehaviour {
 		count++;
 		if(time >= updateTime) {
 			// Averaged over about 0.25 s. For example, 15 frames in 0.25 s gives 60.0.
-			fps = ((float)count) / time;
+			fps = count / time;
 			time = 0f;
 			count = 0;
 		}

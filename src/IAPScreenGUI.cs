@@ -98,7 +98,7 @@ public class IAPScreenGUI : GUIPopup
 		// The height is the camera's visible height. With orthographicSize 384 on a 16:9 screen,
 		// fill is 1365.3 by 768, and the sprite is sized 1366.3 by 769.
 		fill.y = CGame.Instance.GUICamera.orthographicSize * 2;
-		fill.x = fill.y * ((float)Screen.width / (float)Screen.height);
+		fill.x = fill.y * ((float)Screen.width / Screen.height);
 		fill.z = 1;
 		ps_bgr.SetSize(fill.x + 1, fill.y + 1);
 		ps_bgr.SetUVs(new Rect(0, 0, 1, 1));

@@ -65,7 +65,6 @@ public class IAPScreenGUIItem : MonoBehaviour
 		lbl_buy_title.SetText(Localization.Localize("BUTTON_buy_now"));
 
 		string c = string.Empty;
-		string desc = _package.Description;
 
 		switch (_package.ID)
 		{

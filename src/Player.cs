@@ -744,8 +744,8 @@ public class Player
 	{
 		int count = 0;
 		
-		int carporUpgradeLevel = (int)GetVehicleUpgrade(SelectedVehicleID, 1);
-		int carfuelUpgradeLevel = (int)GetVehicleUpgrade(SelectedVehicleID, 2);
+		int carporUpgradeLevel = GetVehicleUpgrade(SelectedVehicleID, 1);
+		int carfuelUpgradeLevel = GetVehicleUpgrade(SelectedVehicleID, 2);
     	
 		Vehicle.VehicleParams paramsCar = Vehicle.vehicleParams[SelectedVehicleID];
 		if (SelectedVehicleID != Vehicle.eVehicleID.None && paramsCar != null && paramsCar.price_armor.Length > carporUpgradeLevel && paramsCar.price_armor[carporUpgradeLevel] <= Cash)

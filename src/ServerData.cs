@@ -127,7 +127,7 @@ public class ServerData : MonoBehaviour
 
 		Reward_FacebookLike = json["fb_like"] != null ? int.Parse(json["fb_like"].ToString()) : 500;
 		
-		System.Collections.ArrayList repVals = (System.Collections.ArrayList)json["replenishValues"];
+		ArrayList repVals = (ArrayList)json["replenishValues"];
 		if(repVals != null)
 		{
 			ReplenishValues = new List<int>();

@@ -376,9 +376,8 @@ public class SoundManager : MonoBehaviour {
 		
 		src.Play();
 		
-		float length = clip.length;
 		if(!loop && go!=null)
-			GameObject.Destroy(go, length);
+			GameObject.Destroy(go, clip.length);
 
 		return src;
 	}
