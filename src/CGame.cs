@@ -239,7 +239,7 @@ public class CGame : MonoBehaviour
 		    player.Version = VERSION;
 		}
 		if (Splash.instance!=null) { // prepare the splash image to be removed after the whole app has been loaded
-			Splash.instance.ReadyToFaeOut();
+			Splash.instance.ReadyToFadeOut();
 		}
 	}
 	
@@ -732,11 +732,11 @@ public class CameraLogic : MonoBehaviour
 	float lastRPM;
 	float rpmChange;
 	private void Update() {
-	    float tmpUpdateAntiHop = Gamelogic.GameMode().vehicle.vPhysics.vSound.GetRPM();
+	    float rpm = Gamelogic.GameMode().vehicle.vPhysics.vSound.GetRPM();
 	    
-	    rpmChange = tmpUpdateAntiHop - lastRPM;
+	    rpmChange = rpm - lastRPM;
 	    if (Mathf.Abs(rpmChange) > 0.05f) {
-		lastRPM = tmpUpdateAntiHop;
+		lastRPM = rpm;
 	    }
 	    
 	    // A higher RPM gives a more negative offset, which moves the camera back along z.
@@ -776,7 +776,7 @@ public class CameraLogic : MonoBehaviour
 		
 		if(vehicle.GetAlive || vehicle.Fuel <= 0.1f) // vehicle is alive so no cinematic motion
 		{
-			float carSpeedSqrt = vehicle.GetActive ? vehicle.rigidbody.velocity.sqrMagnitude : 0;
+			float carSpeedSqr = vehicle.GetActive ? vehicle.rigidbody.velocity.sqrMagnitude : 0;
 			fov_need = 40;
 			if (beast_mode) {
 				fov_need *= 1.15f;
@@ -818,7 +818,7 @@ public class CameraLogic : MonoBehaviour
 
 			// Shake grows with squared speed, e.g. speed 20 gives 400, adding 0.00002 to the base
 			// 0.002.
-			ShakeImpulse((beast_mode ? 0.005f : 0.002f + carSpeedSqrt*0.00000005f));
+			ShakeImpulse((beast_mode ? 0.005f : 0.002f + carSpeedSqr*0.00000005f));
 
 			if (shake_intensity > 0) { // user for shake camera after collisions or overspeed
 				shake_intensity -= Time.fixedDeltaTime*0.1f;			

@@ -744,16 +744,16 @@ public class Player
 	{
 		int count = 0;
 		
-		int carporUpgradeLevel = GetVehicleUpgrade(SelectedVehicleID, 1);
-		int carfuelUpgradeLevel = GetVehicleUpgrade(SelectedVehicleID, 2);
+		int carArmorUpgradeLevel = GetVehicleUpgrade(SelectedVehicleID, 1);
+		int carFuelUpgradeLevel = GetVehicleUpgrade(SelectedVehicleID, 2);
     	
 		Vehicle.VehicleParams paramsCar = Vehicle.vehicleParams[SelectedVehicleID];
-		if (SelectedVehicleID != Vehicle.eVehicleID.None && paramsCar != null && paramsCar.price_armor.Length > carporUpgradeLevel && paramsCar.price_armor[carporUpgradeLevel] <= Cash)
+		if (SelectedVehicleID != Vehicle.eVehicleID.None && paramsCar != null && paramsCar.price_armor.Length > carArmorUpgradeLevel && paramsCar.price_armor[carArmorUpgradeLevel] <= Cash)
     	{
     		count++;
     	}
     	
-		if (SelectedVehicleID != Vehicle.eVehicleID.None && paramsCar != null && paramsCar.price_fuel.Length > carfuelUpgradeLevel && paramsCar.price_fuel[carfuelUpgradeLevel] <= Cash)
+		if (SelectedVehicleID != Vehicle.eVehicleID.None && paramsCar != null && paramsCar.price_fuel.Length > carFuelUpgradeLevel && paramsCar.price_fuel[carFuelUpgradeLevel] <= Cash)
     	{
     		count++;
     	}
@@ -1321,7 +1321,7 @@ public class Player
 		hashtable.Add("Ver", version);
 		hashtable.Add("MapId", ((int)mapId).ToString());
 		
-		ArrayList owList = new ArrayList();
+		ArrayList ovList = new ArrayList();
 		foreach (KeyValuePair<Vehicle.eVehicleID, int[]> pair in ownedVehicles)
 		{
 			ArrayList owlist = new ArrayList();
@@ -1329,19 +1329,19 @@ public class Player
 			owlist.Add(pair.Value[0].ToString());
 			owlist.Add(pair.Value[1].ToString());
 			owlist.Add(pair.Value[2].ToString());
-			owList.Add(owlist);
+			ovList.Add(owlist);
 		}
-		hashtable.Add("OV", owList);
+		hashtable.Add("OV", ovList);
 		
-		ArrayList owList1 = new ArrayList();
+		ArrayList owList = new ArrayList();
 		foreach (KeyValuePair<Weapon.eWeaponID, int[]> pair in ownedWeapons)
 		{
 			ArrayList owlist = new ArrayList();
 			owlist.Add(((int)pair.Key).ToString());
 			owlist.Add(pair.Value[0].ToString());
-			owList1.Add(owlist);	
+			owList.Add(owlist);	
 		}
-		hashtable.Add("OW", owList1);
+		hashtable.Add("OW", owList);
 		
 		ArrayList omList = new ArrayList();
 		foreach (KeyValuePair<Map.eMapId, bool> pair in ownedMaps)

@@ -6,7 +6,7 @@ public class SocialAdapterKongregate : ISocialAdapter
 {
     List<Achievement> achievements = null;
     List<Leaderboard> leaderboards = null;
-    List<string> statitistics = new List<string>();
+    List<string> statistics = new List<string>();
 
     SocialFriend me = null;
 
@@ -18,22 +18,22 @@ public class SocialAdapterKongregate : ISocialAdapter
 
     public override void Init()
     {
-        statitistics.Add("Desert_Score");
-        statitistics.Add("Desert_Distance");
-        statitistics.Add("Desert_ZombiesKilled");
+        statistics.Add("Desert_Score");
+        statistics.Add("Desert_Distance");
+        statistics.Add("Desert_ZombiesKilled");
 
-        statitistics.Add("City_Score");
-        statitistics.Add("City_Distance");
-        statitistics.Add("City_ZombiesKilled");
+        statistics.Add("City_Score");
+        statistics.Add("City_Distance");
+        statistics.Add("City_ZombiesKilled");
 
-        statitistics.Add("Winter_Score");
-        statitistics.Add("Winter_Distance");
-        statitistics.Add("Winter_ZombiesKilled");
+        statistics.Add("Winter_Score");
+        statistics.Add("Winter_Distance");
+        statistics.Add("Winter_ZombiesKilled");
 
-        statitistics.Add("Total_ZombiesKilled");
-        statitistics.Add("Total_KM");
+        statistics.Add("Total_ZombiesKilled");
+        statistics.Add("Total_KM");
 
-        statitistics.Add("Loaded");
+        statistics.Add("Loaded");
 
         PluginManager.OnConnectionOpened -= Init;
         Debug.Log("SocialAdapterKong init - 1");
@@ -66,9 +66,9 @@ public class SocialAdapterKongregate : ISocialAdapter
     public string getStatID(eLeaderboard leaderboard)
     {
         int i = (int)leaderboard;
-        if (i >= 0 && i < statitistics.Count)
+        if (i >= 0 && i < statistics.Count)
         {
-            return statitistics[i];
+            return statistics[i];
         }
         return string.Empty;
     }

@@ -14,7 +14,7 @@ public class Splash : MonoBehaviour {
 	public SpriteText lbl_d_m;
 	int d_v = 0, d_m = 0;
 	
-	public void ReadyToFaeOut(){
+	public void ReadyToFadeOut(){
 		isReadyToFadeout = true;
 	}
 	
@@ -69,7 +69,7 @@ public class Splash : MonoBehaviour {
 		"http://cdn4.example/RouteZ/Kong/Asset/Map_Pack_13.unity3d",
 		"http://cdn4.example/RouteZ/Kong/Asset/Map_Pack_13.unity3d" };
 	
-	private static string[] linksForVechileAssets = new string[]{ 
+	private static string[] linksForVehicleAssets = new string[]{ 
 		"http://cdn1.example/assets/Vehicles9.unity3d",
 		"http://cdn2.example/RouteZ/Kong/Asset/Vehicles9.unity3d",
 		"http://cdn3.example/RouteZ/Kong/Asset/Vehicles9.unity3d",
@@ -80,16 +80,16 @@ public class Splash : MonoBehaviour {
 
 	IEnumerator importVehicles()
 	{
-		int idx = Random.Range(0,linksForVechileAssets.Length);
-		string url = linksForVechileAssets[idx];
+		int idx = Random.Range(0,linksForVehicleAssets.Length);
+		string url = linksForVehicleAssets[idx];
 		
 		www_vehicle = WWW.LoadFromCacheOrDownload(url,1);
 		yield return www_vehicle;
 		
 		if( !www_vehicle.isDone || !string.IsNullOrEmpty(www_vehicle.error) )
 		{
-			idx = Mathf.Max(0, (idx==0) ? linksForVechileAssets.Length - 1 : 0);
-			url = linksForVechileAssets[idx];
+			idx = Mathf.Max(0, (idx==0) ? linksForVehicleAssets.Length - 1 : 0);
+			url = linksForVehicleAssets[idx];
 			
 			www_vehicle.Dispose();
 			www_vehicle = WWW.LoadFromCacheOrDownload(url,1);

@@ -96,7 +96,7 @@ public class UController : MonoBehaviour {
 		StartCoroutine(CheckForControllers());
 	}
 
-	private float GetAxisH = 0;
+	private float axisH = 0;
 	float ControlKeyboard()
 	{
 		// Left wins when both directions are held.
@@ -135,8 +135,8 @@ public class UController : MonoBehaviour {
 		// Lerp clamps the factor at 1 on slow frames.
 		curAc = Vector3.Lerp(curAc, Input.acceleration-zeroAc, Time.deltaTime/smooth);
 		// With sensH 5, an x tilt of 0.2 from neutral already gives full steering.
-		GetAxisH = Mathf.Clamp(curAc.x * sensH, -1.0f, 1.0f);
-		return GetAxisH;
+		axisH = Mathf.Clamp(curAc.x * sensH, -1.0f, 1.0f);
+		return axisH;
 	}
 
 	float ControlIOSController()

@@ -31,8 +31,7 @@ public class RunTests
 	}
 
 	// Closes the start and steering tutorials, which hold the game.
-
-	public static void CloseTutorials()
+	internal static void CloseTutorials()
 	{
 		Game.Do("tap btn_ok");
 		Engine.Run(2.5f);
