@@ -36,7 +36,7 @@ public class GameCredits
 		//name - 0
 		list.Add(new GameCredits(0, string.Empty, string.Empty, new List<string>{"ROUTE Z Titanium"}));
 		//version - 1 name_param
-		list.Add(new GameCredits(1, "CREDITS_version", "1.0", new List<string>{string.Empty}));//CREDITS_version
+		list.Add(new GameCredits(1, "CREDITS_version", CGame.VERSION, new List<string>{string.Empty}));//CREDITS_version
 		//copyright - 0
 		list.Add(new GameCredits(0, "COPYRIGHT© 2014 Garvivio, Inc. All rights reserved", string.Empty, new List<string>{string.Empty}));
 		//trademark - 0
